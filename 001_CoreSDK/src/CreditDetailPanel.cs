@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class CreditDetailPanel : ThirdUI {
+
+    public UILabel LimitLabel;
+
+    public UIButton UpMaxBtn;
+
+    public override void OnEnterUI ()
+    {
+        base.OnEnterUI ();
+
+        LimitLabel.text = UserInfo.Instance.GetFloat ("creditSum").ToString ();
+
+        GameObject go = transform.Find ("DragPanel").gameObject;
+        UIPanel panel = go.GetComponent<UIPanel> ();
+
+        Transform tf = go.transform;
+
+        for ( int i = 0; i != tf.childCount; ++i )
+        {
+            Destroy (tf.GetChild (i).gameObject);
+        }
+
+        List<int> typeList = new List<int> ();
+        typeList.Add (int.Parse ("1"));
+        typeList.Add (int.Parse ("2"));
+        typeList.Add (int.Parse ("3"));
+        typeList.Add (int.Parse ("4"));
+        typeList.Add (int.Parse ("5"));
+        typeList.Add (int.Parse ("6"));
+        typeList.Add (int.Parse ("7"));
+        typeList.Add (int.Parse ("8"));
+        typeList.Add (int.Parse ("9"));
+        typeList.Add (int.Parse ("10"));
+
+        int i_a = 0;
+        List<IParamSet> list = UserInfo.Instance.GetAuthInfoList ();
+
+        for ( int i = 0; i != list.Count; ++i )
+        {
+            IParamSet info = list[i];
+
+            if ( info.GetInt ("verifyStatus") == 1 )
+            {
+                CreditDetail_DragItem c = NGUITools.AddChild (go, AtlasRef.Instance.CreditDetail_DragItem_Prefab).GetComponent<CreditDetail_DragItem> ();
+                c.BindParamSet = info;
+
+                tf = c.transform;
+                Vector3 v = tf.localPosition;
+                tf.localPosition = new Vector3 (v.x, 343 + i_a++ * -145, v.z);
+
+                typeList.Remove (info.GetInt ("type"));
+            }
+
+        }
+
+        for ( int i = 0; i != typeList.Count; ++i )
+        {
+            IParamSet set = new CParamSet ();
+            set.RegisterInt ("type", typeList[i]);
+            set.RegisterInt ("verifyStatus", 2);
+
+            CreditDetail_DragItem c = NGUITools.AddChild (go, AtlasRef.Instance.CreditDetail_DragItem_Prefab).GetComponent<CreditDetail_DragItem> ();
+            c.BindParamSet = set;
+            tf = c.transform;
+            Vector3 v = tf.localPosition;
+            tf.localPosition = new Vector3 (v.x, 343 + i_a++ * -145, v.z);
+        }
+    }
+
+    protected override void OnLeaveUI ()
+    {
+        base.OnLeaveUI ();
+        gameObject.SetActive (false);
+    }
+}

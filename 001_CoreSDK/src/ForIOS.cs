@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ForIOS : MonoBehaviour
+{
+	public ForIOS()
+	{
+	}
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

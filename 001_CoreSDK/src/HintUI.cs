@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class HintUI : MonoBehaviour {
+    public UIButton EnSureBtn;
+    public UIButton OnDoBtn;
+    public UIPanel HintPanel;
+    public UILabel Version;
+    public UILabel ShowLabel;
+
+    void Start()
+    {
+        UIEventListener.Get(EnSureBtn.gameObject).AddOnClick(EnSueBtnClick);
+        UIEventListener.Get(OnDoBtn.gameObject).AddOnClick(OnDoBtnClick);
+        StringPairList args = new StringPairList();
+        args.Add("version", Version.text);
+        HttpHelper.Post("version/getVersion.do", args, Hint);
+    }
+
+    void OnEnable()
+    {
+
+    }
+
+    void Hint(StringPairList args, LitJson.JsonData rtn)
+    {
+        // Equals on JsonData is given a string here; a non-zero or differently typed result code
+        // leaves the panel hidden.
+        if (rtn["resultCode"].Equals("0"))
+        {
+            bool ht = Version.text != rtn["version"].ToString();
+            // Joins the server version, the local one and the mismatch flag into one label, and
+            // shows the panel whether or not they differ.
+            Version.text = rtn["version"].ToString() + Version.text + ht.ToString();
+            HintPanel.gameObject.SetActive(true);
+        }
+    }
+
+    void EnSueBtnClick(GameObject go)
+    {
+        string url = "http://app.example/android.apk";
+        Application.OpenURL(url);
+    }
+
+    void OnDoBtnClick(GameObject go)
+    {
+        HintPanel.gameObject.SetActive(false);
+    }
+}
