@@ -1,20 +1,6 @@
 using System;
 
 /// <summary>
-/// 参数类型枚举定义
-/// </summary>
-public enum eParamType
-{
-    Int = 1,    // CParamInt
-    Int64 = 2,    // CParamInt64
-    Float,      // CParamFloat
-    String,     // CParamString
-    Object ,     // CParamObject
-    Invalid = -1	 // 无效类型
-}
-
-
-/// <summary>
 /// 参数类抽象定义
 /// </summary>
 public abstract class IParam : IRecyclable
@@ -87,7 +73,7 @@ public abstract class IParam : IRecyclable
         {
             return;
         }
-        // An instance whose ParamType is Invalid (-1) would index -2 here and throw.
+        // An instance whose ParamType is Invalid (0) would index -1 here and throw.
         m_Pool[(int)(ParamType) - 1].RecycleInstance(this);
         m_bIsValid = false;
     }
