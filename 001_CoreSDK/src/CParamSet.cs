@@ -765,6 +765,17 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
 
     public void QueryAll(IParamList args)
     {
+        foreach (IEnumObject obj in this)
+        {
+            switch (obj.Param.ParamType)
+            {
+                case eParamType.Int:        args.AddInt(obj.Param.IntVal);          break;
+                case eParamType.Int64:      args.AddInt64(obj.Param.Int64Val);      break;
+                case eParamType.Float:      args.AddFloat(obj.Param.FloatVal);      break;
+                case eParamType.String:     args.AddString(obj.Param.StringVal);    break;
+                case eParamType.Object:     args.AddObject(obj.Param.ObjectVal);    break;
+            }
+        }
     }
 
     #region 成员变量
