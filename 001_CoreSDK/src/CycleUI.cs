@@ -23,7 +23,7 @@ public class CycleUI : MonoBehaviour {
     private int m_nFrame = 1;
     private float m_nLastValue;
 
-    void OnEnabled()
+    void OnEnable()
     {
         MaxValue = UserInfo.Instance.GetFloat ("creditSum");
         Value = UserInfo.Instance.GetFloat ("useSum");
