@@ -29,7 +29,8 @@ public class Scene : IDisposable
         Root = new GameObject("UI Root");
         Root.SetActive(false);
         Transform camera = Child(Root, "Camera").transform;
-        camera.gameObject.AddComponent<UICamera>();
+        // The camera Util.ToUILayer finds and keeps, as the first screen's OnEnable leaves it.
+        Util.UICamera = camera.gameObject.AddComponent<UICamera>();
         Android = camera.gameObject.AddComponent<TestAndroid>();
         Android.texture = Add<UITexture>(camera.gameObject, "Texture");
         Android.Quit = Screen<QuitUI>(Root, "QuitUI");
@@ -68,8 +69,8 @@ public class Scene : IDisposable
     }
 
     /// <summary>
-    /// A screen object with a UIPanel, each null widget field filled by a child of the field's name
-    /// (a button gets a BoxCollider and a label); other fields are the test's.
+    /// A screen object with a UIPanel, each null widget field filled by a child of the field's name;
+    /// other fields are the test's.
     /// </summary>
     public static T Screen<T>(GameObject parent, string name) where T : Component
     {
@@ -89,15 +90,38 @@ public class Scene : IDisposable
             if (f.GetValue(c) == null && typeof(MonoBehaviour).IsAssignableFrom(f.FieldType)
                 && f.FieldType.Namespace == null && f.FieldType.Name.StartsWith("UI"))
             {
-                Component w = Child(c.gameObject, f.Name).AddComponent(f.FieldType);
-                if (w is UIButton)
-                {
-                    w.gameObject.AddComponent<BoxCollider>();
-                    Add<UILabel>(w.gameObject, "Label");
-                }
-                f.SetValue(c, w);
+                f.SetValue(c, f.FieldType == typeof(UIButton) ? Button(c.gameObject, f.Name)
+                    : Child(c.gameObject, f.Name).AddComponent(f.FieldType));
             }
         }
+    }
+
+    /// <summary>A button as the scenes hold them: with a BoxCollider and a child label.</summary>
+    public static UIButton Button(GameObject parent, string name)
+    {
+        UIButton b = Add<UIButton>(parent, name);
+        b.gameObject.AddComponent<BoxCollider>();
+        Add<UILabel>(b.gameObject, "Label");
+        return b;
+    }
+
+    /// <summary>What the action writes to standard output and error.</summary>
+    public static string Printed(Action action)
+    {
+        StringWriter text = new StringWriter();
+        TextWriter output = Console.Out, error = Console.Error;
+        Console.SetOut(text);
+        Console.SetError(text);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(output);
+            Console.SetError(error);
+        }
+        return text.ToString();
     }
 
     /// <summary>Taps the object, which must take the tap, and waits for the requests it sends.</summary>
