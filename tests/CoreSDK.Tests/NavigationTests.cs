@@ -141,7 +141,8 @@ public class NavigationTests : Scene
         Host.RunUntilIdle();
         Assert.Equal(new[] { "False no Taobao sign-in here", "True nick" }, logins);
         ThirdPart.RenRenShareContent("hi");
-        Android.SendMessage("OnRenRenShareSuccess");
+        Assert.Null(AlertText);
+        Host.RunUntilIdle();
         Assert.Equal("分享成功", AlertText);
         Assert.Equal("TakePhoto RenRenShare hi", Host.JavaCalls[^1]);
     }

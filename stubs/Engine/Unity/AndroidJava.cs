@@ -36,6 +36,10 @@ namespace UnityEngine
                 string info = Host.TaobaoLoginInfo;
                 Host.Later(() => Answer(ok ? "OnTaobaoLoginSuccess" : "OnTaobaoLoginFailed", ok ? info : "no Taobao sign-in here"));
             }
+            else if (action == "RenRenShare")
+            {
+                Host.Later(() => Answer("OnRenRenShareSuccess", null));
+            }
         }
 
         // The camera: a blank 1x1 white BMP in persistentDataPath; its file name goes back in "messgae".
