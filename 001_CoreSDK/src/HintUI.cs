@@ -29,9 +29,9 @@ public class HintUI : MonoBehaviour {
         {
             bool ht = Version.text != rtn["version"].ToString();
             // Joins the server version, the local one and the mismatch flag into one label, and
-            // shows the panel whether or not they differ.
+            // shows the panel only when they differ.
             Version.text = rtn["version"].ToString() + Version.text + ht.ToString();
-            HintPanel.gameObject.SetActive(true);
+            HintPanel.gameObject.SetActive(ht);
         }
     }
 

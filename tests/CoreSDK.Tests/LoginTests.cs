@@ -27,8 +27,12 @@ public class LoginTests : AccountScene
         LoginUI login = Login();
         login.Version.text = "1.1";
         login.HintPanel.gameObject.SetActive(true);
+        HintUI hint = Screen<HintUI>(Root, "HintUI");
+        hint.Version.text = "1.1";
+        hint.HintPanel.gameObject.SetActive(false);
         Start();
         Assert.False(login.HintPanel.gameObject.activeSelf);
+        Assert.False(hint.HintPanel.gameObject.activeSelf);
     }
 
     [Fact]
