@@ -56,6 +56,7 @@ public class EditPasswordUI : SecondUI {
         if(rtn["resultCode"].ToString().Equals("0"))
         {
             AlertDialog.Alert("密码修改成功!");
+            UserInfo.Instance.Set("passWord", NewPassword.value);
         }
         else
         {

@@ -218,6 +218,10 @@ public class AccountTests : AccountScene
         Tap(edit.SubmitBtn);
         Assert.Equal("密码修改成功!", AlertText);
         Assert.Equal(Util.MD5Encrypt("654321"), StoredPassword(1));
+        edit.OldPassword.value = "654321";
+        edit.NewPassword.value = edit.ConfirmPassword.value = "abc12345";
+        Tap(edit.SubmitBtn);
+        Assert.Equal(Util.MD5Encrypt("abc12345"), StoredPassword(1));
     }
 
     [Fact]
