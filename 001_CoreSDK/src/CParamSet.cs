@@ -890,8 +890,6 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
             it = n;
             while (it != null)
             {
-                // Only names and values move across; callback lists are not carried into the new
-                // nodes, so registered callbacks are gone after a resize.
                 newSet.Register(it.m_strName, it.m_Value.ParamType);
                 switch (it.m_Value.ParamType)
                 {
@@ -916,6 +914,8 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
                         break;
                 }
 
+                // The callback list moves after the value, so copying it fires no callback.
+                newSet.GetNode(it.m_strName).m_CallBack = it.m_CallBack;
                 it = it.m_Next;
             }
         }

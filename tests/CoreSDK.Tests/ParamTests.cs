@@ -76,6 +76,24 @@ public class ParamTests
     }
 
     [Fact]
+    public void CallbacksOutliveTheSetGrowing()
+    {
+        CParamSet set = new CParamSet();
+        set.RegisterInt("i", 1);
+        List<string> calls = new List<string>();
+        OnPropertyChanged cb = (key, old, now) => calls.Add(key + " " + Value(old) + ">" + Value(now));
+        set.RegisterCallBack("i", cb);
+        for (int i = 0; i != 20; ++i)
+        {
+            set.RegisterInt("k" + i, i);
+        }
+        Assert.Empty(calls);
+        Assert.False(set.RegisterCallBack("i", cb));
+        set.SetInt("i", 2);
+        Assert.Equal(new[] { "i 1>2" }, calls);
+    }
+
+    [Fact]
     public void UnRegisterTakesHeadAndChainedNodesOut()
     {
         CParamSet set = new CParamSet();
