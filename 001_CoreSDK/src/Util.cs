@@ -69,6 +69,11 @@ public class Util
         // Passes -1 when no order view instance exists; otherwise the view's current m_nType is
         // kept.
         MyOrderUI.ResetData(eBillType.Order, MyOrderUI.m_OrderInstance == null ? -1 : MyOrderUI.m_OrderInstance.m_nType);
+        // An open bill list is built from the orders too, so it is rebuilt whichever reply lands last.
+        if (MyOrderUI.m_BillInstance != null)
+        {
+            MyOrderUI.ResetData(eBillType.Bill, MyOrderUI.m_BillInstance.m_nType);
+        }
     }
 
     public static void ReloadBillList()

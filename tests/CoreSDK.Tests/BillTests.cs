@@ -1,3 +1,4 @@
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,19 @@ public class BillTests : Scene
     }
 
     BillInfo Item(string name) => Shop.Item(List, name);
+
+    [Fact]
+    public void ListsTheBillsWhenTheirReplyLandsBeforeTheOrders()
+    {
+        UserInfo.Instance.InitOrderList(JsonMapper.ToObject("{\"orderList\":[]}"));
+        Util.ReloadBillList();
+        Host.RunUntilIdle();
+        Assert.Empty(Shop.Names(List));
+        Util.ReloadOrderList();
+        Host.RunUntilIdle();
+        Host.RunFrame();
+        Assert.Equal(new[] { "ZD0002-1", "ZD0002-2", "ZD0002-3" }, Shop.Names(List));
+    }
 
     [Fact]
     public void ListsTheBillsWithTheOverdueOneInRedAndFiltersThem()
