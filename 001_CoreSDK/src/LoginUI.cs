@@ -95,7 +95,7 @@ public class LoginUI : FirstUI {
             MainPanel.gameObject.SetActive (true);
 
             PlayerPrefs.SetString ("loginName", PhoneNumInput.value);
-            PlayerPrefs.SetString ("passWord", PasswordInput.value);
+            PlayerPrefs.DeleteKey ("passWord");
         }
         else
         {

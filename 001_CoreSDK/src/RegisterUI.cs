@@ -104,7 +104,7 @@ public class RegisterUI : SecondUI {
         {
             AlertDialog.Alert (BackToMain, "注册成功!");
             PlayerPrefs.SetString ("loginName", PhoneNumInput.value);
-            PlayerPrefs.SetString ("passWord", PasswordInput.value);
+            PlayerPrefs.DeleteKey ("passWord");
         }
         else
         {

@@ -115,6 +115,7 @@ public class AccountTests : AccountScene
         r.RelationPopList.value = "朋友";
         Tap(r.RegisterBtn);
         Assert.Equal("注册成功!", AlertText);
+        Assert.False(UnityEngine.PlayerPrefs.HasKey("passWord"));
         Host.RunFor(2.1f);
         Assert.False(r.gameObject.activeSelf);
         Assert.True(r.LastUI.gameObject.activeSelf);

@@ -46,6 +46,7 @@ public class LoginTests : AccountScene
         Assert.Equal(1, UserInfo.Instance.GetInt("userId"));
         Assert.Equal("张三", UserInfo.Instance.GetString("realName"));
         Assert.Empty(Host.Exceptions);
+        Assert.False(PlayerPrefs.HasKey("passWord"));
         string prefs = Application.persistentDataPath;
         using (LoginTests next = new LoginTests())
         {
