@@ -87,8 +87,8 @@ public class CParamList :IParamList , IEnumerable<IParam>
 	
 	public IParamList AddParamList(IParamList pl)
 	{
-		int i = 0;
-		while (i != pl.Count)
+		int i = 0, n = pl.Count;
+		while (i != n)
 		{
 			switch (pl.GetParamType(i))
 			{

@@ -129,6 +129,8 @@ public class ParamTests
         Assert.False(list.RemoveAt(4));
         list.AddParamList(copy);
         Assert.Equal(new object[] { 10, 3.5f, "s", o, 10, 2L, 3.5f, "t", o }, list.Select(Value));
+        copy.AddParamList(copy);
+        Assert.Equal(10, copy.Count);
     }
 
     [Fact]
