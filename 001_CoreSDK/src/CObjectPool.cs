@@ -41,6 +41,6 @@ public class CObjectPool
 			return false;
 		}
 		m_ObjPool.Add (obj);
-		return false;
+		return true;
 	}
 }

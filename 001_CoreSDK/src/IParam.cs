@@ -20,6 +20,7 @@ public abstract class IParam : IRecyclable
     {
         IParam ip = (IParam)(m_Pool[(int)eParamType.Int - 1].NewInstance());
         ip.IntVal = nVal;
+        ip.m_bIsValid = true;
 
         return ip;
     }
@@ -29,6 +30,7 @@ public abstract class IParam : IRecyclable
     {
         IParam ip = (IParam)(m_Pool[(int)eParamType.Int64 - 1].NewInstance());
         ip.Int64Val = nVal;
+        ip.m_bIsValid = true;
 
         return ip;
     }
@@ -37,6 +39,7 @@ public abstract class IParam : IRecyclable
     {
         IParam ip = (IParam)(m_Pool[(int)eParamType.Float - 1].NewInstance());
         ip.FloatVal = fVal;
+        ip.m_bIsValid = true;
 
         return ip;
     }
@@ -46,6 +49,7 @@ public abstract class IParam : IRecyclable
     {
         IParam ip = (IParam)(m_Pool[(int)eParamType.String - 1].NewInstance());
         ip.StringVal = strVal;
+        ip.m_bIsValid = true;
 
         return ip; 
     }
@@ -55,6 +59,7 @@ public abstract class IParam : IRecyclable
     {
         IParam ip = (IParam)(m_Pool[(int)eParamType.Object - 1].NewInstance());
         ip.ObjectVal = objVal;
+        ip.m_bIsValid = true;
 
         return ip;
     }

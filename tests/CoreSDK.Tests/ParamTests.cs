@@ -144,6 +144,10 @@ public class ParamTests
         Assert.Same(p, a);
         Assert.NotSame(p, b);
         Assert.Equal(2, a.IntVal);
+        Assert.True(a.IsValid);
+        a.Destory();
+        Assert.Same(a, IParam.NewInt(4));
+        a.Destory();
         CObjectPool pool = new CObjectPool(typeof(CParamInt), 4);
         IRecyclable fresh = pool.NewInstance();
         pool.RecycleInstance(fresh);
