@@ -210,10 +210,10 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
         }
         else
         {
-            //因为静态无法重写equals,使用方法指针判定重复
+            //同一对象的同一方法判定重复
             foreach (OnPropertyChanged cbp in node.m_CallBack)
             {
-                if (cbp.Method == cb.Method)
+                if (cbp.Equals(cb))
                 {
                     return false;
                 }
@@ -244,10 +244,10 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
             return false;
         }
 
-        // Only the first callback with a matching Method is removed, whatever its target.
+        // Removes the callback with the same target and method.
         for (int i = 0; i != node.m_CallBack.Count; ++i)
         {
-            if (node.m_CallBack[i].Method == cb.Method)
+            if (node.m_CallBack[i].Equals(cb))
             {
                 node.m_CallBack.RemoveAt(i);
                 return true;
@@ -463,7 +463,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
             // new value.
             node.m_Value.StringVal = strVal;
 
-            foreach (OnPropertyChanged cb in node.m_CallBack)
+            foreach (OnPropertyChanged cb in node.m_CallBack.ToArray())
             {
                 cb(node.m_strName, oldp, newp);
             }
@@ -510,7 +510,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
 
             node.m_Value.ObjectVal = objVal;
 
-            foreach (OnPropertyChanged cb in node.m_CallBack)
+            foreach (OnPropertyChanged cb in node.m_CallBack.ToArray())
             {
                 cb(node.m_strName, oldp, newp);
             }
@@ -683,7 +683,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
 
             node.m_Value.IntVal = nVal;
 
-            foreach (OnPropertyChanged cb in node.m_CallBack)
+            foreach (OnPropertyChanged cb in node.m_CallBack.ToArray())
             {
                 cb(node.m_strName, oldp, newp);
             }
@@ -713,7 +713,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
 
             node.m_Value.Int64Val = nVal;
 
-            foreach (OnPropertyChanged cb in node.m_CallBack)
+            foreach (OnPropertyChanged cb in node.m_CallBack.ToArray())
             {
                 cb(node.m_strName, oldp, newp);
             }
@@ -745,7 +745,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
 
             node.m_Value.FloatVal = fVal;
 
-            foreach (OnPropertyChanged cb in node.m_CallBack)
+            foreach (OnPropertyChanged cb in node.m_CallBack.ToArray())
             {
                 cb(node.m_strName, oldp, newp);
             }

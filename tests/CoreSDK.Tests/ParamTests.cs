@@ -93,6 +93,29 @@ public class ParamTests
         Assert.Equal(new[] { "i 1>2" }, calls);
     }
 
+    class Listener
+    {
+        public int Calls;
+        public void Changed(string key, IParam old, IParam now) => ++Calls;
+    }
+
+    [Fact]
+    public void CallbacksAreTheirObjectsAndMayUnregisterWhileTold()
+    {
+        CParamSet set = new CParamSet();
+        set.RegisterInt("i", 1);
+        Listener a = new Listener(), b = new Listener();
+        Assert.True(set.RegisterCallBack("i", a.Changed));
+        Assert.True(set.RegisterCallBack("i", b.Changed));
+        OnPropertyChanged once = null;
+        once = (key, old, now) => set.UnRegisterCallBack(key, once);
+        set.RegisterCallBack("i", once);
+        set.SetInt("i", 2);
+        Assert.True(set.UnRegisterCallBack("i", b.Changed));
+        set.SetInt("i", 3);
+        Assert.Equal((2, 1), (a.Calls, b.Calls));
+    }
+
     [Fact]
     public void UnRegisterTakesHeadAndChainedNodesOut()
     {
