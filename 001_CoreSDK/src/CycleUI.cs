@@ -74,8 +74,9 @@ public class CycleUI : MonoBehaviour {
         WaveSp.transform.localPosition = new Vector3 (source.x, fVal, source.z);
     }
 
-    void OnValueChanged(int nVal)
+    void OnValueChanged(float fVal)
     {
+        int nVal = (int)fVal;
         LeftLabel.text = nVal.ToString ("N0");
         float percent = (nVal / MaxValue) * 100;
         if ( percent - (int)percent < 0.5 )

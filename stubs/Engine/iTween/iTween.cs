@@ -1,9 +1,7 @@
 // Stand-in for iTween (ValueTo only); not iTween: a linear tween over game time that sends onupdate each
-// frame with the value converted to the receiving method's parameter type, then `to` and oncomplete.
+// frame with the float value, then `to` and oncomplete.
 using System;
 using System.Collections;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -41,7 +39,6 @@ public class iTween : MonoBehaviour
         Destroy(this);
     }
 
-    // The value goes as the receiving method's parameter type (CycleUI.OnValueChanged takes an int).
     private void Send(string key, object value)
     {
         string method = m_Args[key] as string;
@@ -50,8 +47,6 @@ public class iTween : MonoBehaviour
         {
             return;
         }
-        MethodInfo mi = target.GetComponents<MonoBehaviour>().Select(mb => mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(m => m != null);
-        ParameterInfo[] ps = mi != null ? mi.GetParameters() : new ParameterInfo[0];
-        target.SendMessage(method, ps.Length == 1 && value != null ? Convert.ChangeType(value, ps[0].ParameterType) : value);
+        target.SendMessage(method, value);
     }
 }
