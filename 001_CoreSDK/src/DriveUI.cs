@@ -41,6 +41,11 @@ public class DriveUI : ThirdUI {
 
     void OnUploadPicCallback(string strFileName, JsonData rtn)
     {
+        if ( !rtn["resultCode"].ToString ().Equals ("0") )
+        {
+            AlertDialog.Alert ("图片上传失败:" + strFileName);
+            return;
+        }
         StringPairList list = new StringPairList ();
         list.Add ("userId", UserInfo.Instance.GetInt ("userId").ToString ());
         list.Add ("type", "4");

@@ -107,18 +107,33 @@ public class IdUI : ThirdUI {
 
     void OnUploadFrontPicCallback(string strFileName, JsonData rtn)
     {
+        if ( !rtn["resultCode"].ToString ().Equals ("0") )
+        {
+            AlertDialog.Alert ("图片上传失败:" + strFileName);
+            return;
+        }
         HttpHelper.UploadPic (m_BackPic,
                               string.Format ("IdBack_{0}.jpg", UserInfo.Instance.GetString ("loginName")), "42", OnUploadBackPicCallback);
     }
 
     void OnUploadBackPicCallback(string strFileName, JsonData rtn)
     {
+        if ( !rtn["resultCode"].ToString ().Equals ("0") )
+        {
+            AlertDialog.Alert ("图片上传失败:" + strFileName);
+            return;
+        }
         HttpHelper.UploadPic (m_HandlePic,
                               string.Format ("IdHandle_{0}.jpg", UserInfo.Instance.GetString ("loginName")), "43", OnUploadHandlePicCallback);
     }
 
     void OnUploadHandlePicCallback(string strFileName, JsonData rtn)
     {
+        if ( !rtn["resultCode"].ToString ().Equals ("0") )
+        {
+            AlertDialog.Alert ("图片上传失败:" + strFileName);
+            return;
+        }
         StringPairList list = new StringPairList ();
         list.Add ("userId", UserInfo.Instance.GetInt("userId").ToString());
         list.Add ("type", "1");

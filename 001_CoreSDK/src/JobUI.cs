@@ -120,6 +120,11 @@ public class JobUI : ThirdUI
 
     private void OnUploadSecondPic(string strFileName, JsonData rtn)
     {
+        if (!rtn["resultCode"].ToString().Equals("0"))
+        {
+            AlertDialog.Alert("图片上传失败:" + strFileName);
+            return;
+        }
         int cardtype = PopList.SelectedIndex + 81;
 
         if (m_pic1 != null)
@@ -134,6 +139,11 @@ public class JobUI : ThirdUI
 
     void OnUploadThirdPic(string strFileName, JsonData rtb)
     {
+        if (!rtb["resultCode"].ToString().Equals("0"))
+        {
+            AlertDialog.Alert("图片上传失败:" + strFileName);
+            return;
+        }
         int cardtype = PopList.SelectedIndex + 81;
         if (m_pic2 != null)
         {

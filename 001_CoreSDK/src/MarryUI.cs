@@ -43,6 +43,11 @@ public class MarryUI : ThirdUI
 
     private void OnUploadPicCallback(string strFileName, JsonData rtn)
     {
+        if (!rtn["resultCode"].ToString().Equals("0"))
+        {
+            AlertDialog.Alert("图片上传失败:" + strFileName);
+            return;
+        }
         StringPairList body = new StringPairList();
         body.Add("userId", UserInfo.Instance.GetInt("userId").ToString());
         body.Add("type", "5");

@@ -199,6 +199,16 @@ public class CreditTests : Scene
         return Auth(type);
     }
 
+    // While the server knows no such user it refuses the uploads: the form stops at the first.
+    void UploadFails(UIButton submit, string file)
+    {
+        JsonData user = Record("users", 2, "userId");
+        user["userId"] = 0;
+        Tap(submit);
+        Assert.Equal("图片上传失败:" + file + "_13800000002.jpg", AlertText);
+        user["userId"] = 2;
+    }
+
     [Fact]
     public void IdFormUploadsItsThreePhotosAndRecordsTheIdNumber()
     {
@@ -214,6 +224,7 @@ public class CreditTests : Scene
         LogIn("13800000002");
         id.gameObject.SetActive(false);
         Open(id);
+        UploadFails(id.SubmitBtn, "IdFront");
         Assert.Equal("110101198502023456", (string)Submitted(id, id.SubmitBtn, 1, 3)["IDNumber"]);
     }
 
@@ -230,6 +241,7 @@ public class CreditTests : Scene
         Open(job);
         Checks(job.SubmitBtn, () => job.PopList.value = "学生证", "三张学生证照片不能为空",
             () => Photo(job.CameraBtn1), "三张学生证照片不能为空", () => Photo(job.CameraBtn2));
+        UploadFails(job.SubmitBtn, "First");
         Assert.Equal("81", (string)Submitted(job, job.SubmitBtn, 3, 3)["cardType"]);
     }
 
@@ -239,12 +251,13 @@ public class CreditTests : Scene
         DriveUI drive = Form<DriveUI>();
         MarryUI marry = Form<MarryUI>();
         Ready();
-        foreach ((BaseUI form, UIButton submit, UIButton camera, string alert, int type) in new[] {
-            ((BaseUI)drive, drive.SubmitBtn, drive.CameraBtn, "驾驶证照片不能为空", 4),
-            (marry, marry.SubmitBtn, marry.CameraBtn, "结婚证照片不能为空!", 5) })
+        foreach ((BaseUI form, UIButton submit, UIButton camera, string alert, int type, string file) in new[] {
+            ((BaseUI)drive, drive.SubmitBtn, drive.CameraBtn, "驾驶证照片不能为空", 4, "Drive"),
+            (marry, marry.SubmitBtn, marry.CameraBtn, "结婚证照片不能为空!", 5, "Marry") })
         {
             Open(form);
             Checks(submit, alert, () => Photo(camera));
+            UploadFails(submit, file);
             Assert.NotNull(Submitted(form, submit, type, 1));
         }
     }
