@@ -28,9 +28,9 @@ public class HintUI : MonoBehaviour {
         if (rtn["resultCode"].Equals("0"))
         {
             bool ht = Version.text != rtn["version"].ToString();
-            // Joins the server version, the local one and the mismatch flag into one label, and
-            // shows the panel only when they differ.
-            Version.text = rtn["version"].ToString() + Version.text + ht.ToString();
+            // Shows the server version on the hint and the panel only when it differs; the local
+            // version label stays as it is.
+            ShowLabel.text = rtn["version"].ToString();
             HintPanel.gameObject.SetActive(ht);
         }
     }

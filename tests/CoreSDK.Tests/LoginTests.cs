@@ -19,6 +19,7 @@ public class LoginTests : AccountScene
         Tap(hint.OnDoBtn);
         Assert.False(login.HintPanel.gameObject.activeSelf);
         Assert.False(hint.HintPanel.gameObject.activeSelf);
+        Assert.Equal("1.0 1.1", hint.Version.text + " " + hint.ShowLabel.text);
     }
 
     [Fact]
