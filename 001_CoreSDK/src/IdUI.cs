@@ -55,7 +55,7 @@ public class IdUI : ThirdUI {
             AlertDialog.Alert ("姓名不能为空");
             return;
         }
-        if ( IdLabel.text.Length != 17 && IdLabel.text.Length != 18 )
+        if ( IdLabel.text.Length != 15 && IdLabel.text.Length != 18 )
         {
             AlertDialog.Alert ("身份证号码位数有误");
             return;

@@ -59,7 +59,7 @@ public class RegisterUI : SecondUI {
             return;
         }
 
-        if ( IdInput.value.Length != 17 && IdInput.value.Length != 18 )
+        if ( IdInput.value.Length != 15 && IdInput.value.Length != 18 )
         {
             AlertDialog.Alert ("身份证号码位数有误");
             return;

@@ -12,7 +12,7 @@ public class Step1UI : SecondUI {
             AlertDialog.Alert ("手机号码有误");
             return;
         }
-        if ( IdNumInput.value.Length != 17 && IdNumInput.value.Length != 18 )
+        if ( IdNumInput.value.Length != 15 && IdNumInput.value.Length != 18 )
         {
             AlertDialog.Alert ("身份证号码有误");
             return;
