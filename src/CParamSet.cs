@@ -158,22 +158,22 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
         // Same hash and modulo as GetNode, so the key is looked for in the bucket it was put in.
         uint nHC = CalcStrHashCode(strKey);
         uint nIdx = nHC % (uint)m_Set.Length;
-        Node idx = m_Set[nIdx];
-        Node pend = null;
+        Node node = m_Set[nIdx];
+        Node prev = null;
 
-        while (idx != null)
+        while (node != null)
         {
-            if (idx.m_strName == strKey)
+            if (node.m_strName == strKey)
             {
                 // The match is the head of the chain, so the bucket slot itself must move on to
                 // the next node.
-                if (pend == null)
+                if (prev == null)
                 {
                     m_Set[nIdx] = m_Set[nIdx].m_Next;
                 }
                 else
                 {
-                    pend.m_Next = idx.m_Next;
+                    prev.m_Next = node.m_Next;
                 }
 
                 // The node's IParam is not passed to Destory here, and its callbacks go with the
@@ -183,8 +183,8 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
                 return true;
             }
 
-            pend = idx;
-            idx = idx.m_Next;
+            prev = node;
+            node = node.m_Next;
         }
 
         return false;
@@ -814,7 +814,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
     private class Enumerator : IEnumerator<IEnumObject>
     {
         private int m_nEnumIdx = -1;
-        private Node m_nEnumNode = null;
+        private Node m_EnumNode = null;
         private Node[] m_NodeSet = null;
 
         public Enumerator(Node[] set)
@@ -828,7 +828,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
             get
             {
                 // A fresh CEnumObj holding the live IParam, not a copy.
-                return new CEnumObj(m_nEnumNode.m_strName, m_nEnumNode.m_Value);
+                return new CEnumObj(m_EnumNode.m_strName, m_EnumNode.m_Value);
             }
         }
 
@@ -836,7 +836,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
         {
             get
             {
-                return new CEnumObj(m_nEnumNode.m_strName, m_nEnumNode.m_Value);
+                return new CEnumObj(m_EnumNode.m_strName, m_EnumNode.m_Value);
             }
         }
 
@@ -847,20 +847,20 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
         public void Reset()
         {
             m_nEnumIdx = -1;
-            m_nEnumNode = null;
+            m_EnumNode = null;
         }
 
         public bool MoveNext()
         {
             // When the current chain ends, moves on to the next non-empty bucket; a chained node
             // just steps along m_Next.
-            if (m_nEnumNode == null || m_nEnumNode.m_Next == null)
+            if (m_EnumNode == null || m_EnumNode.m_Next == null)
             {
                 while (((++m_nEnumIdx) < m_NodeSet.Length))
                 {
                     if (m_NodeSet[m_nEnumIdx] != null)
                     {
-                        m_nEnumNode = m_NodeSet[m_nEnumIdx];
+                        m_EnumNode = m_NodeSet[m_nEnumIdx];
                         return true;
                     }
                 }
@@ -868,7 +868,7 @@ public class CParamSet : IEnumerable<IEnumObject>, IParamSet
                 return false;
             }
 
-            m_nEnumNode = m_nEnumNode.m_Next;
+            m_EnumNode = m_EnumNode.m_Next;
 
             return true;
         }

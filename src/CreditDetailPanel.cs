@@ -35,7 +35,7 @@ public class CreditDetailPanel : ThirdUI {
         typeList.Add (int.Parse ("9"));
         typeList.Add (int.Parse ("10"));
 
-        int i_a = 0;
+        int nItem = 0;
         List<IParamSet> list = UserInfo.Instance.GetAuthInfoList ();
 
         for ( int i = 0; i != list.Count; ++i )
@@ -49,7 +49,7 @@ public class CreditDetailPanel : ThirdUI {
 
                 tf = c.transform;
                 Vector3 v = tf.localPosition;
-                tf.localPosition = new Vector3 (v.x, 343 + i_a++ * -145, v.z);
+                tf.localPosition = new Vector3 (v.x, 343 + nItem++ * -145, v.z);
 
                 typeList.Remove (info.GetInt ("type"));
             }
@@ -66,7 +66,7 @@ public class CreditDetailPanel : ThirdUI {
             c.BindParamSet = set;
             tf = c.transform;
             Vector3 v = tf.localPosition;
-            tf.localPosition = new Vector3 (v.x, 343 + i_a++ * -145, v.z);
+            tf.localPosition = new Vector3 (v.x, 343 + nItem++ * -145, v.z);
         }
     }
 

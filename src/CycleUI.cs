@@ -21,7 +21,7 @@ public class CycleUI : MonoBehaviour {
     private float m_fTotalTime;
 
     private int m_nFrame = 1;
-    private float m_nLastValue;
+    private float m_fLastValue;
 
     void OnEnable()
     {
@@ -42,7 +42,7 @@ public class CycleUI : MonoBehaviour {
             WaveSp.spriteName = string.Format ("{0}{1}", WaveName, m_nFrame);
         }
 
-        if ( m_nLastValue != Value )
+        if ( m_fLastValue != Value )
         {
             int height = BGTex.height;
             float v = Value / MaxValue;
@@ -56,7 +56,7 @@ public class CycleUI : MonoBehaviour {
             iTween.ValueTo (gameObject, ht);
             ht.Clear ();
 
-            ht.Add ("from", m_nLastValue);
+            ht.Add ("from", m_fLastValue);
             ht.Add ("to", Value);
             ht.Add ("Time", iTweenTime);
             ht.Add ("onupdate", "OnValueChanged");
@@ -64,7 +64,7 @@ public class CycleUI : MonoBehaviour {
             ht.Add ("oncompletetarget", gameObject);
             iTween.ValueTo (gameObject, ht);
 
-            m_nLastValue = Value;
+            m_fLastValue = Value;
         }
     }
 

@@ -9,7 +9,7 @@ public class HintUI : MonoBehaviour {
 
     void Start()
     {
-        UIEventListener.Get(EnSureBtn.gameObject).AddOnClick(EnSueBtnClick);
+        UIEventListener.Get(EnSureBtn.gameObject).AddOnClick(EnSureBtnClick);
         UIEventListener.Get(OnDoBtn.gameObject).AddOnClick(OnDoBtnClick);
         StringPairList args = new StringPairList();
         args.Add("version", Version.text);
@@ -27,15 +27,15 @@ public class HintUI : MonoBehaviour {
         // leaves the panel hidden.
         if (rtn["resultCode"].Equals("0"))
         {
-            bool ht = Version.text != rtn["version"].ToString();
+            bool isActive = Version.text != rtn["version"].ToString();
             // Shows the server version on the hint and the panel only when it differs; the local
             // version label stays as it is.
             ShowLabel.text = rtn["version"].ToString();
-            HintPanel.gameObject.SetActive(ht);
+            HintPanel.gameObject.SetActive(isActive);
         }
     }
 
-    void EnSueBtnClick(GameObject go)
+    void EnSureBtnClick(GameObject go)
     {
         string url = "http://app.example/android.apk";
         Application.OpenURL(url);

@@ -111,7 +111,7 @@ public class HttpHelper : MonoBehaviour
 	}
 	
 	IEnumerator UploadPic_Async(WWW data, string strFileName, string strType, OnUploadPicCallback callback) {
-		byte[] png = data.texture.EncodeToJPG();  //注意jpg
+		byte[] jpg = data.texture.EncodeToJPG();  //注意jpg
 
 		string boundary = Boundary();
 		Dictionary<string,string> headers = new Dictionary<string, string> ();
@@ -145,7 +145,7 @@ public class HttpHelper : MonoBehaviour
 		string header = string.Format(dataFormat, "Filedata", Path.GetFileName(strFileName));
 		byte[] headerbytes = System.Text.Encoding.UTF8.GetBytes(header);
 		memStream.Write(headerbytes, 0, headerbytes.Length);
-		memStream.Write(png, 0, png.Length);
+		memStream.Write(jpg, 0, jpg.Length);
 		byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes("\r\n\n" + boundary +
 		                                                         		"\r\nContent-Disposition: form-data; name=\"Upload\"\r\n\n" +
 		                                                         		"Submit Query\r\n" + boundary + "--");

@@ -22,8 +22,8 @@ public class JobUI : ThirdUI
         PopList.value = "请选择证件类型";
         UIEventListener.Get(SubmitBtn.gameObject).AddOnClick(OnSubmitBtnClick);
         UIEventListener.Get(CameraBtn.gameObject).AddOnClick(OnCameraBtnClick);
-        UIEventListener.Get(CameraBtn1.gameObject).AddOnClick(OnCameraBtn1Clcik);
-        UIEventListener.Get(CameraBtn2.gameObject).AddOnClick(OnCameraBtn2Clcik);
+        UIEventListener.Get(CameraBtn1.gameObject).AddOnClick(OnCameraBtn1Click);
+        UIEventListener.Get(CameraBtn2.gameObject).AddOnClick(OnCameraBtn2Click);
 
 	}
 
@@ -89,7 +89,7 @@ public class JobUI : ThirdUI
         m_Pic = data;
     }
 
-    private void OnCameraBtn1Clcik(GameObject go)
+    private void OnCameraBtn1Click(GameObject go)
     {
         ThirdPart.TakePhotoCamera(OnCamera1TakePhoto);
     }
@@ -104,7 +104,7 @@ public class JobUI : ThirdUI
     }
 
 
-    private void OnCameraBtn2Clcik(GameObject go)
+    private void OnCameraBtn2Click(GameObject go)
     {
         ThirdPart.TakePhotoCamera(OnCamera2TakePhoto);
     }
@@ -137,9 +137,9 @@ public class JobUI : ThirdUI
         }
     }
 
-    void OnUploadThirdPic(string strFileName, JsonData rtb)
+    void OnUploadThirdPic(string strFileName, JsonData rtn)
     {
-        if (!rtb["resultCode"].ToString().Equals("0"))
+        if (!rtn["resultCode"].ToString().Equals("0"))
         {
             AlertDialog.Alert("图片上传失败:" + strFileName);
             return;
@@ -151,7 +151,7 @@ public class JobUI : ThirdUI
         }
         else
         {
-            OnUploadPicCallback(strFileName, rtb);
+            OnUploadPicCallback(strFileName, rtn);
         }
     }
 

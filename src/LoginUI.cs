@@ -25,7 +25,7 @@ public class LoginUI : FirstUI {
         HttpHelper.Post ("version/getVersion.do" ,list ,Hint);
 
         UIEventListener.Get (LoginBtn.gameObject).AddOnClick (OnLoginBtnClicked);
-        UIEventListener.Get (EnSureBtn.gameObject).AddOnClick (EnSueBtnClick);
+        UIEventListener.Get (EnSureBtn.gameObject).AddOnClick (EnSureBtnClick);
         UIEventListener.Get (OnDoBtn.gameObject).AddOnClick (OnDoBtnClick);
     }
 
@@ -38,7 +38,7 @@ public class LoginUI : FirstUI {
         }
     }
 
-    void EnSueBtnClick(GameObject go)
+    void EnSureBtnClick(GameObject go)
     {
         string Url = "http://downloads.example/android.apk";
         Application.OpenURL(Url);

@@ -24,13 +24,13 @@ public class MyAccountUI : SecondUI {
     public override void OnEnterUI()
     {
         base.OnEnterUI();
-        UILabel lable = ManagerBtn.transform.GetChild(2).GetComponent<UILabel>();
+        UILabel label = ManagerBtn.transform.GetChild(2).GetComponent<UILabel>();
         if(UserInfo.Instance.GetInt("userType").Equals(1))
         {
-            lable.text = "申请";
+            label.text = "申请";
         }else
         {
-            lable.text = "已成功申请";
+            label.text = "已成功申请";
         }
         
     }

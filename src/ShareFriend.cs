@@ -46,8 +46,8 @@ public class ShareFriend : ThirdUI
         content["image"] = "http://www.creditshare.example/icon/125.png";
 
 
-        cn.sharesdk.unity3d.ShareResultEvent cc = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
-        cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChatMoments, content, cc);
+        cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
+        cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChatMoments, content, result);
     }
 
     void OnWeChatBtnClick(GameObject go)
@@ -67,8 +67,8 @@ public class ShareFriend : ThirdUI
         content["url"] = "http://app.creditshare.example";
         content["image"] = "http://www.creditshare.example/icon/125.png";
 
-        cn.sharesdk.unity3d.ShareResultEvent cc = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
-        cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChat, content, cc);
+        cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
+        cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChat, content, result);
     }
 
     void OnWeiBoBtnClick(GameObject go)
@@ -79,8 +79,8 @@ public class ShareFriend : ThirdUI
         content["url"] = "http://app.creditshare.example";
         content["image"] = "http://www.creditshare.example/icon/125.png";
 
-        cn.sharesdk.unity3d.ShareResultEvent cc = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
-        cn.sharesdk.unity3d.ShareSDK.showShareView(cn.sharesdk.unity3d.PlatformType.SinaWeibo, content, cc);
+        cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
+        cn.sharesdk.unity3d.ShareSDK.showShareView(cn.sharesdk.unity3d.PlatformType.SinaWeibo, content, result);
     }
 
     void OnRenRenBtnClick(GameObject go)
@@ -104,8 +104,8 @@ public class ShareFriend : ThirdUI
         content["url"] = "http://app.creditshare.example";
         content["image"] = "http://www.creditshare.example/icon/125.png";
 
-        cn.sharesdk.unity3d.ShareResultEvent cc = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
-        cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.QZone, content, cc);
+        cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
+        cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.QZone, content, result);
     }
     void ShareResultHandler(cn.sharesdk.unity3d.ResponseState state, cn.sharesdk.unity3d.PlatformType type, Hashtable shareInfo, Hashtable error, bool end)
     {

@@ -174,8 +174,8 @@ public class Util
         // the digest, depend on the platform for non-ASCII text.
         byte[] buffer = Encoding.Default.GetBytes(str.Trim());
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] buffer2 = md5.ComputeHash(buffer);
+        byte[] hash = md5.ComputeHash(buffer);
         // Gives 32 uppercase hex digits with the separators removed.
-        return BitConverter.ToString(buffer2).Replace("-", string.Empty);
+        return BitConverter.ToString(hash).Replace("-", string.Empty);
     } 
 }
