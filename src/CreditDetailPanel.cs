@@ -24,16 +24,16 @@ public class CreditDetailPanel : ThirdUI {
         }
 
         List<int> typeList = new List<int> ();
-        typeList.Add (int.Parse ("1"));
-        typeList.Add (int.Parse ("2"));
-        typeList.Add (int.Parse ("3"));
-        typeList.Add (int.Parse ("4"));
-        typeList.Add (int.Parse ("5"));
-        typeList.Add (int.Parse ("6"));
-        typeList.Add (int.Parse ("7"));
-        typeList.Add (int.Parse ("8"));
-        typeList.Add (int.Parse ("9"));
-        typeList.Add (int.Parse ("10"));
+        typeList.Add (1);
+        typeList.Add (2);
+        typeList.Add (3);
+        typeList.Add (4);
+        typeList.Add (5);
+        typeList.Add (6);
+        typeList.Add (7);
+        typeList.Add (8);
+        typeList.Add (9);
+        typeList.Add (10);
 
         int nItem = 0;
         List<IParamSet> list = UserInfo.Instance.GetAuthInfoList ();

@@ -79,7 +79,7 @@ public abstract class IParam : IRecyclable
             return;
         }
         // An instance whose ParamType is Invalid (0) would index -1 here and throw.
-        m_Pool[(int)(ParamType) - 1].RecycleInstance(this);
+        m_Pool[(int)ParamType - 1].RecycleInstance(this);
         m_bIsValid = false;
     }
 

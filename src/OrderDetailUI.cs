@@ -190,7 +190,7 @@ public class OrderDetailUI : ThirdUI {
         UpMaxBtn.gameObject.SetActive(false);
         CancelBtn.gameObject.SetActive(true);
         ConfirmBtn.gameObject.SetActive(true);
-        StageContainer.gameObject.SetActive(true);
+        StageContainer.SetActive(true);
         ConfirmBtn.transform.localPosition = ConfirmBtnOrgPos;
         ConfirmBtn.transform.GetComponentInChildren<UILabel>().text = "确认分期";
 
@@ -267,7 +267,7 @@ public class OrderDetailUI : ThirdUI {
             for (int i = 0; i != lists.Count; i++)
             {
                 GameObject go = NGUITools.AddChild(DragPanel.gameObject, AtlasRef.Instance.MyOrderDetail_DragItem_Prefab);
-                UIEventListener.Get(go.gameObject).AddOnClick(OnStageBtnClick);
+                UIEventListener.Get(go).AddOnClick(OnStageBtnClick);
                 StageBtnList.Add(go.GetComponent<UIButton>());
                 t = go.transform;
                 t.localPosition = new Vector3(-205, 100 - i * 68, 0);
@@ -282,7 +282,7 @@ public class OrderDetailUI : ThirdUI {
                 float fChargeAmount = float.Parse(jData["chargeAmount"].ToString());
                 float fBaseAmount = float.Parse(jData["baseAmount"].ToString());
                 float fAverage = fBaseAmount / nBillNo;
-                btn.transform.GetChild(0).GetComponent<UILabel>().text = billNoStr.ToString();
+                btn.transform.GetChild(0).GetComponent<UILabel>().text = billNoStr;
                 btn.transform.GetChild(1).GetComponent<UILabel>().text = fAverage.ToString("F2");
                 btn.transform.GetChild(2).GetComponent<UILabel>().text = fChargeAmount.ToString();
             }

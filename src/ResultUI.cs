@@ -10,9 +10,8 @@ public class ResultUI : ThirdUI {
     {
         set
         {
-            string str = string.Format
+            InfoLabel.text = string.Format
                 ("[bababa]您还需推荐[ff0000]{0}[bababa]名用户成功注册后，方可申请！",value);
-            InfoLabel.text = str;
         }
     }
 

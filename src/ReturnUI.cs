@@ -31,7 +31,7 @@ public class ReturnUI : FourthPopUI
         StringPairList stringPairs = new StringPairList();
         stringPairs.Add("id", OrderDetailUI.BindParamSet.GetString("id"));
         HttpHelper.Post("order/returnGood.do", stringPairs,
-            new HttpHelper.OnPostResponse(OnOrderReturnCallback));
+            OnOrderReturnCallback);
     }
 
     void OnOrderReturnCallback(StringPairList body, JsonData rtn)

@@ -74,7 +74,7 @@ public class SMSButton : MonoBehaviour
         StringPairList stringPairs = new StringPairList();
         stringPairs.Add("userPhone", phone);
         HttpHelper.Post("customer/handleVerifCode.do", stringPairs,
-            new HttpHelper.OnPostResponse(OnSMSCallback));
+            OnSMSCallback);
     }
 
     void OnSMSCallback(StringPairList body, JsonData rtn)
@@ -82,7 +82,7 @@ public class SMSButton : MonoBehaviour
         if (rtn["resultCode"].ToString().Equals("0"))
         {
             NewSMSCode = rtn["customerID"].ToString();
-            AlertDialog.Alert((Util.VoidDelegate)null, 1F, "短信验证码已发送");
+            AlertDialog.Alert(null, 1F, "短信验证码已发送");
         }
         else
         {

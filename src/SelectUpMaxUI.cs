@@ -143,8 +143,7 @@ public class SelectUpMaxUI : MonoBehaviour
             switch (m_nIndex)
             {
                 case 7:
-                    cn.sharesdk.unity3d.AuthResultEvent ee = new cn.sharesdk.unity3d.AuthResultEvent(AuthResultHandler);
-                    cn.sharesdk.unity3d.ShareSDK.authorize(cn.sharesdk.unity3d.PlatformType.SinaWeibo, ee);
+                    cn.sharesdk.unity3d.ShareSDK.authorize(cn.sharesdk.unity3d.PlatformType.SinaWeibo, AuthResultHandler);
                     break;
                 case 8:
                     ThirdPart.TaoBaoLogin(OnTaobaoLoginCallback);
@@ -155,8 +154,7 @@ public class SelectUpMaxUI : MonoBehaviour
                         AlertDialog.Alert("尚未安装微信客户端");
                         return;
                     }
-                    cn.sharesdk.unity3d.AuthResultEvent ff = new cn.sharesdk.unity3d.AuthResultEvent(AuthResultHandler);
-                    cn.sharesdk.unity3d.ShareSDK.authorize(cn.sharesdk.unity3d.PlatformType.WeChat, ff);
+                    cn.sharesdk.unity3d.ShareSDK.authorize(cn.sharesdk.unity3d.PlatformType.WeChat, AuthResultHandler);
                     break;
             }
             return;

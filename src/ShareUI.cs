@@ -50,7 +50,7 @@ public class ShareUI : SecondUI
         Hashtable content = new Hashtable();
         content["title"] = message;
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         // All platforms report back through the same ShareResultHandler.
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
@@ -69,7 +69,7 @@ public class ShareUI : SecondUI
         content["content"] = message;
         content["title"] = "信分宝";
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChat, content, result);
@@ -83,7 +83,7 @@ public class ShareUI : SecondUI
         Hashtable content = new Hashtable();
         content["content"] = message;
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.showShareView(cn.sharesdk.unity3d.PlatformType.SinaWeibo, content, result);
@@ -110,7 +110,7 @@ public class ShareUI : SecondUI
         content["content"] = message;
         content["title"] = "信分宝";
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.QZone, content, result);
@@ -138,7 +138,7 @@ public class ShareUI : SecondUI
                 string errorMsg = string.Empty;
                 foreach (DictionaryEntry item in error)
                 {
-                    errorMsg += (string)(item.Key + " " + item.Value + "\n");
+                    errorMsg += item.Key + " " + item.Value + "\n";
                 }
                 Debug.Log(errorMsg);
                 // With only a default case, the same error text is logged a second time for every
@@ -149,7 +149,7 @@ public class ShareUI : SecondUI
                         string errorMsg2 = string.Empty;
                         foreach (DictionaryEntry item in error)
                         {
-                            errorMsg2 += (string)(item.Key + " " + item.Value + "\n");
+                            errorMsg2 += item.Key + " " + item.Value + "\n";
                         }
                         Debug.Log(errorMsg2);
                         break;

@@ -45,7 +45,7 @@ public class ShareUIFriend : FourthUI
         Hashtable content = new Hashtable();
         content["title"] = message;
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChatMoments, content, result);
@@ -63,7 +63,7 @@ public class ShareUIFriend : FourthUI
         content["content"] = message;
         content["title"] = "信分宝";
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.WeChat, content, result);
@@ -76,7 +76,7 @@ public class ShareUIFriend : FourthUI
         Hashtable content = new Hashtable();
         content["content"] = message;
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.showShareView(cn.sharesdk.unity3d.PlatformType.SinaWeibo, content, result);
@@ -102,7 +102,7 @@ public class ShareUIFriend : FourthUI
         content["content"] = message;
         content["title"] = "信分宝";
         content["type"] = Convert.ToString(2);
-        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode + "";
+        content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
         cn.sharesdk.unity3d.ShareSDK.shareContent(cn.sharesdk.unity3d.PlatformType.QZone, content, result);
@@ -129,7 +129,7 @@ public class ShareUIFriend : FourthUI
                 string errorMsg = string.Empty;
                 foreach (DictionaryEntry item in error)
                 {
-                    errorMsg += (string)(item.Key + " " + item.Value + "\n");
+                    errorMsg += item.Key + " " + item.Value + "\n";
                 }
                 Debug.Log(errorMsg);
                 // With only a default case, each failure is logged twice.
@@ -139,7 +139,7 @@ public class ShareUIFriend : FourthUI
                         string errorMsg2 = string.Empty;
                         foreach (DictionaryEntry item in error)
                         {
-                            errorMsg2 += (string)(item.Key + " " + item.Value + "\n");
+                            errorMsg2 += item.Key + " " + item.Value + "\n";
                         }
                         Debug.Log(errorMsg2);
                         break;

@@ -18,8 +18,7 @@ public class Stage1UI : FourthPopUI
         base.OnEnterUI();
 
         JsonData stageObj = OrderDetailUI.BindJsonData["orderInfo"]["billStageList"][OrderDetailUI.SelectedIndex];
-        string cnt = stageObj["billNo"].ToString();
-        int count = int.Parse(cnt);
+        int count = int.Parse(stageObj["billNo"].ToString());
         float amount = float.Parse(stageObj["baseAmount"].ToString());
         float per = amount / count;
 

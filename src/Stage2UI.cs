@@ -40,7 +40,7 @@ public class Stage2UI : FourthPopUI
         stringPairs.Add("stageNum", OrderDetailUI.SelectedStage.text);
         stringPairs.Add("SMSCode", SMSInput.value);
         HttpHelper.Post("order/orderStage.do", stringPairs,
-            new HttpHelper.OnPostResponse(OnOrderStageCallback));
+            OnOrderStageCallback);
     }
 
     void OnOrderStageCallback(StringPairList body, JsonData rtn)

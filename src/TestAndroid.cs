@@ -61,8 +61,7 @@ public class TestAndroid : MonoBehaviour
 	/// <returns></returns>
 	IEnumerator LoadTexture(string name)
 	{
-	    string path = string.Empty;
-        path = "file:///" + Application.persistentDataPath + "/" + name;
+	    string path = "file:///" + Application.persistentDataPath + "/" + name;
 
 	    Debug.Log("加载图片:" + path);
 		WWW www = new WWW(path);

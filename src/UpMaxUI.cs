@@ -37,9 +37,7 @@ public class UpMaxUI : SecondUI
 
     public override void OnEnterUI()
     {
-        base.OnEnterUI()
-
-       ;
+        base.OnEnterUI();
         // Shown as a float, so a stored 5000 is displayed as "5000".
         LimitLabel.text = UserInfo.Instance.GetFloat("creditSum").ToString();
         SelectUpMax.ReloadData();
