@@ -28,7 +28,7 @@ public class BecomeManagerUI : ThirdUI
 
         int userType = UserInfo.Instance.GetInt("userType");
         // Any userType other than 1 is shown as already approved, with the button disabled.
-        if (userType == 1)
+        if (userType == ConstData.UserType.MEMBER)
         {
             collider.enabled = true;
             label.text = "立刻申请";
@@ -69,7 +69,7 @@ public class BecomeManagerUI : ThirdUI
             ShowResult(SuccessUI);
             // After success the local type is set to 2, so the next entry shows the button as
             // approved.
-            UserInfo.Instance.Set("userType", 2);
+            UserInfo.Instance.Set("userType", ConstData.UserType.MANAGER);
         }
         else
         {

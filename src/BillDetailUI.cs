@@ -75,7 +75,7 @@ public class BillDetailUI : SecondUI
         MinRMBLabel.text = BindBillParamSet.GetString("stageAmount");
         // Status 3 means overdue and is shown in red with the day count; other statuses index
         // ConstData.BillText.
-        if (BindBillParamSet.GetInt("billStatus") == 3)
+        if (BindBillParamSet.GetInt("billStatus") == (int)eBillStatus.Overdue)
         {
             StatusLabel.color = Util.RED;
             StatusLabel.text = string.Format("已逾期{0}天", BindBillParamSet.GetInt("overdueDay"));
@@ -86,7 +86,7 @@ public class BillDetailUI : SecondUI
             StatusLabel.text = ConstData.BillText[BindBillParamSet.GetInt("billStatus")];
         }
         // Paying is offered only for status 1 and overdue status 3.
-        PayBtn.gameObject.SetActive(BindBillParamSet.GetInt("billStatus") == 1 || BindBillParamSet.GetInt("billStatus") == 3);
+        PayBtn.gameObject.SetActive(BindBillParamSet.GetInt("billStatus") == (int)eBillStatus.NoPay || BindBillParamSet.GetInt("billStatus") == (int)eBillStatus.Overdue);
     }
 
     void OnPayBtnClick(GameObject go)

@@ -42,7 +42,7 @@ public class CreditDetailPanel : ThirdUI {
         {
             IParamSet info = list[i];
 
-            if ( info.GetInt ("verifyStatus") == 1 )
+            if ( info.GetInt ("verifyStatus") == ConstData.AuthInfo.STATUS_CHECKED )
             {
                 CreditDetail_DragItem c = NGUITools.AddChild (go, AtlasRef.Instance.CreditDetail_DragItem_Prefab).GetComponent<CreditDetail_DragItem> ();
                 c.BindParamSet = info;
@@ -60,7 +60,7 @@ public class CreditDetailPanel : ThirdUI {
         {
             IParamSet set = new CParamSet ();
             set.RegisterInt ("type", typeList[i]);
-            set.RegisterInt ("verifyStatus", 2);
+            set.RegisterInt ("verifyStatus", ConstData.AuthInfo.STATUS_NOT_CHECKED);
 
             CreditDetail_DragItem c = NGUITools.AddChild (go, AtlasRef.Instance.CreditDetail_DragItem_Prefab).GetComponent<CreditDetail_DragItem> ();
             c.BindParamSet = set;

@@ -58,6 +58,6 @@ public class CreditDetail_DragItem : MonoBehaviour
         }
 
         DateLabel.text = BindParamSet.GetString("submitTime");
-        IsVerfiyTex.gameObject.SetActive(BindParamSet.GetInt("verifyStatus") == 1);        
+        IsVerfiyTex.gameObject.SetActive(BindParamSet.GetInt("verifyStatus") == ConstData.AuthInfo.STATUS_CHECKED);        
     }
 }

@@ -18,7 +18,7 @@ public class CreditEmailUI : ThirdUI {
             AlertDialog.Alert ("邮箱格式错误");
             return;
         }
-        if ( PasswordInput.value.Length < 6 )
+        if ( PasswordInput.value.Length < ConstData.Limit.MinPassWord )
         {
             AlertDialog.Alert ("密码必须为6-16位字符");
             return;

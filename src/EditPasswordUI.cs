@@ -24,11 +24,11 @@ public class EditPasswordUI : SecondUI {
 
     private void OnSubmitBtnClick(GameObject go)
     {
-        if(OldPassword.value.Length<6){
+        if(OldPassword.value.Length<ConstData.Limit.MinPassWord){
             AlertDialog.Alert("密码必须为6-16位字符");
             return;
         }
-        if(NewPassword.value.Length<6){
+        if(NewPassword.value.Length<ConstData.Limit.MinPassWord){
             AlertDialog.Alert("密码必须为6-16位字符");
             return;
         }

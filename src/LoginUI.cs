@@ -74,7 +74,7 @@ public class LoginUI : FirstUI {
             return;
         }
 
-        if ( PasswordInput.value.Length < 6 )
+        if ( PasswordInput.value.Length < ConstData.Limit.MinPassWord )
         {
             AlertDialog.Alert ("密码必须为6-16位字符");
             return;

@@ -25,7 +25,7 @@ public class MyAccountUI : SecondUI {
     {
         base.OnEnterUI();
         UILabel label = ManagerBtn.transform.GetChild(2).GetComponent<UILabel>();
-        if(UserInfo.Instance.GetInt("userType").Equals(1))
+        if(UserInfo.Instance.GetInt("userType").Equals(ConstData.UserType.MEMBER))
         {
             label.text = "申请";
         }else

@@ -169,7 +169,7 @@ public class MyOrderUI : SecondUI
                         m_nType = (int)eOrderStatus.ConfirmStages;
                         break;
                     case 2:
-                        m_nType = 3;
+                        m_nType = ConstData.OrderStatus.RETURNING;
                         break;
                 }
             }

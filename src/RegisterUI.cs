@@ -47,7 +47,7 @@ public class RegisterUI : SecondUI {
             return;
         }
 
-        if ( PasswordInput.value.Length < 6 )
+        if ( PasswordInput.value.Length < ConstData.Limit.MinPassWord )
         {
             AlertDialog.Alert ("密码必须为6-16位字符");
             return;

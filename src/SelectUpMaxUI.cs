@@ -95,13 +95,13 @@ public class SelectUpMaxUI : MonoBehaviour
 
             switch (StatusArr[type])
             {
-                case 0:                   
+                case ConstData.AuthInfo.STATUS_CHECKING:
                     DescArr[type] = AttStrings[type] + "审核中";
                     break;
-                case 1:
+                case ConstData.AuthInfo.STATUS_CHECKED:
                     DescArr[type] = AttStrings[type] + "已审核";
                     break;
-                case 2:
+                case ConstData.AuthInfo.STATUS_NOT_CHECKED:
                     DescArr[type] = AttStrings[type] + "未通过审核";
                     break;
             }
@@ -118,7 +118,7 @@ public class SelectUpMaxUI : MonoBehaviour
         RightBtn.gameObject.SetActive(!bLabel);
 
 
-        if (StatusArr[m_nIndex] == 1)
+        if (StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKED)
         {
             BGTex.mainTexture = AuthenticedTexArr[m_nIndex];
         }
@@ -136,7 +136,7 @@ public class SelectUpMaxUI : MonoBehaviour
     {
         if (m_nIndex == 7 || m_nIndex == 8 || m_nIndex == 9)
         {
-            if (StatusArr[m_nIndex] == 1 || StatusArr[m_nIndex] == 0)
+            if (StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKED || StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKING)
             {
                 return;
             }
@@ -165,8 +165,8 @@ public class SelectUpMaxUI : MonoBehaviour
             Debug.LogError(string.Format("UIArr[{0}] == null", m_nIndex));
             return;
         }
-        if (StatusArr[m_nIndex] == 1
-            || StatusArr[m_nIndex] == 0)
+        if (StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKED
+            || StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKING)
         {
             return;
         }
@@ -193,7 +193,7 @@ public class SelectUpMaxUI : MonoBehaviour
         }
         --m_nIndex;
 
-        if (StatusArr[m_nIndex] == 1)
+        if (StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKED)
         {
             BGTex.mainTexture = AuthenticedTexArr[m_nIndex];
         }
@@ -275,7 +275,7 @@ public class SelectUpMaxUI : MonoBehaviour
         }
         ++m_nIndex;
 
-        if (StatusArr[m_nIndex] == 1)
+        if (StatusArr[m_nIndex] == ConstData.AuthInfo.STATUS_CHECKED)
         {
             BGTex.mainTexture = AuthenticedTexArr[m_nIndex];
         }

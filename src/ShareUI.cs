@@ -49,7 +49,7 @@ public class ShareUI : SecondUI
         // platforms.
         Hashtable content = new Hashtable();
         content["title"] = message;
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         // All platforms report back through the same ShareResultHandler.
@@ -68,7 +68,7 @@ public class ShareUI : SecondUI
         Hashtable content = new Hashtable();
         content["content"] = message;
         content["title"] = "信分宝";
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
@@ -82,7 +82,7 @@ public class ShareUI : SecondUI
         // sharing directly.
         Hashtable content = new Hashtable();
         content["content"] = message;
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
@@ -109,7 +109,7 @@ public class ShareUI : SecondUI
         Hashtable content = new Hashtable();
         content["content"] = message;
         content["title"] = "信分宝";
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);

@@ -44,7 +44,7 @@ public class ShareUIFriend : FourthUI
         // Moments gets the message as its title and no "content" key.
         Hashtable content = new Hashtable();
         content["title"] = message;
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
@@ -62,7 +62,7 @@ public class ShareUIFriend : FourthUI
         Hashtable content = new Hashtable();
         content["content"] = message;
         content["title"] = "信分宝";
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
@@ -75,7 +75,7 @@ public class ShareUIFriend : FourthUI
         // No install check, because the SDK's share view is shown.
         Hashtable content = new Hashtable();
         content["content"] = message;
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);
@@ -101,7 +101,7 @@ public class ShareUIFriend : FourthUI
         Hashtable content = new Hashtable();
         content["content"] = message;
         content["title"] = "信分宝";
-        content["type"] = Convert.ToString(2);
+        content["type"] = Convert.ToString((int)cn.sharesdk.unity3d.ContentType.News);
         content["url"] = "http://app.creditshare.example/?SharCode=" + SharCode;
         content["image"] = "http://www.creditshare.example/icon/125.png";
         cn.sharesdk.unity3d.ShareResultEvent result = new cn.sharesdk.unity3d.ShareResultEvent(ShareResultHandler);

@@ -14,7 +14,7 @@ public class Step3UI : SecondUI {
 
     void OnSubmitBtnClick(GameObject go)
     {
-        if ( NewPasswordInput.value.Length < 6 )
+        if ( NewPasswordInput.value.Length < ConstData.Limit.MinPassWord )
         {
             AlertDialog.Alert ("密码必须为6-16位字符");
             return;
