@@ -9,7 +9,7 @@ namespace cn.sharesdk.unity3d
 {
     public enum PlatformType { SinaWeibo, QZone, Renren, WeChat, WeChatMoments }
 
-    // News is 2: ShareUI writes type "2" where ShareFriend writes ContentType.News.
+    // News is 2, the web-page share type the share screens send as "type".
     public enum ContentType { News = 2 }
 
     public enum ResponseState { Success, Fail, Cancel }
